@@ -1,0 +1,8 @@
+public enum GunType
+{
+    automate,
+    heavy,
+    shootgun,
+    reloadable,
+    lavagun
+}
