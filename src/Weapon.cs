@@ -107,8 +107,8 @@ public class Weapon : MonoBehaviour
 				{
 					SoundPlayer.Instance.PlaySound(shotSound);
 
-					// The volley spawns one pellet per round in the magazine.
-					for (int i = 0; i < currentMagazineAmmo; i++)
+					// The volley spawns maxMagazineAmmo pellets.
+					for (int i = 0; i < maxMagazineAmmo; i++)
 					{
 						hitPoint = hit.point;
 
