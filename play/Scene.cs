@@ -81,7 +81,7 @@ public static class Scene
 		game.gameItems = new GameObject[3];
 		GunType[] types = { GunType.automate, GunType.shootgun, GunType.lavagun };
 		int[] rounds = { 30, 6, 0 };
-		float[] bursts = { 0.1f, 0, 0.2f }, spreads = { 0, 5, 0 };
+		float[] bursts = { 0.1f, 0.05f, 0.2f }, spreads = { 0, 5, 0 };
 		for (int i = 0; i < 3; i++)
 		{
 			game.gameItems[i] = Child(cam, types[i].ToString(), Vector3.zero);
