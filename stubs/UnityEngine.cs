@@ -554,11 +554,12 @@ public static class Engine
 	// Bodies move by their velocity and meet the colliders of objects without a body.
 	static void Move()
 	{
+		Collider[] colliders = Object.FindObjectsOfType<Collider>();
 		foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
 		{
 			body.transform.position += body.velocity * Time.deltaTime;
 			Collider a = body.GetComponent<Collider>();
-			foreach (Collider b in Object.FindObjectsOfType<Collider>())
+			foreach (Collider b in colliders)
 			{
 				if (b.GetComponent<Rigidbody>() != null)
 					continue;
