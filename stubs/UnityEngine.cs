@@ -541,8 +541,16 @@ public static class Engine
 				doomed.Remove(g);
 				g.destroyed = true;
 				g.transform.parent = null;
-				objects.Remove(g);
+				Remove(g);
 			}
+	}
+
+	// Takes the object and its children out of the scene's list, so they aren't walked again.
+	static void Remove(GameObject g)
+	{
+		objects.Remove(g);
+		foreach (Transform child in g.transform.children)
+			Remove(child.gameObject);
 	}
 
 	public static void Quit()
