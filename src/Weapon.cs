@@ -38,8 +38,8 @@ public class Weapon : MonoBehaviour
 	{
 		GS = GGGame.Instance;
 
-		// Only magazine-fed types start with a full magazine.
-		if (gunType == GunType.automate || gunType == GunType.heavy)
+		// Every type but the lava gun starts with a full magazine.
+		if (gunType != GunType.lavagun)
 			currentMagazineAmmo = maxMagazineAmmo;
 	}
 
@@ -107,8 +107,8 @@ public class Weapon : MonoBehaviour
 				{
 					SoundPlayer.Instance.PlaySound(shotSound);
 
-					// The volley spawns maxMagazineAmmo pellets.
-					for (int i = 0; i < maxMagazineAmmo; i++)
+					// The volley spawns one pellet per round in the magazine.
+					for (int i = 0; i < currentMagazineAmmo; i++)
 					{
 						hitPoint = hit.point;
 

@@ -122,6 +122,7 @@ public class GameTests
 		Random.InitState(1);
 		Run("right", "play", "fire", "release", "wait 0.02");
 		Assert.Equal(6, Count<Bullet>());
+		Assert.Equal("6", GGGame.Instance.gameItems[1].GetComponent<Weapon>().ammoLabel.text);
 		Run("wait 5");
 		Assert.Equal("100", GGGame.Instance.scoreLabel.text);
 	}
