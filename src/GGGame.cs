@@ -100,9 +100,9 @@ public class GGGame : MonoBehaviour
         timerLabel.text = string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
-    public void AddScore(int vaule)
+    public void AddScore(int value)
     {
-        currentScore += vaule;        
+        currentScore += value;        
         BestScore.Instance.UpdateCurrentScore(currentScore, 0);
     }
 
