@@ -51,7 +51,7 @@ public class Bullet : MonoBehaviour
     {
         if(col.gameObject.CompareTag("Target"))
         {
-            GameObject fire = Instantiate(firePrefab, col.transform.position, Quaternion.identity) as GameObject;
+            GameObject fire = Instantiate(firePrefab, col.transform.position, Quaternion.identity);
             // Parented to the target so the fire moves with it.
             fire.transform.parent = col.transform;
 

@@ -74,7 +74,7 @@ public class Weapon : MonoBehaviour
 						hitPoint = hit.point;
 
 						// bulletPrefabs must be non-empty, or the index is out of range.
-						GameObject bulletGameObject = Instantiate(bulletPrefabs[Random.Range(0, bulletPrefabs.Length)], shotPoint.transform.position, Quaternion.identity) as GameObject;
+						GameObject bulletGameObject = Instantiate(bulletPrefabs[Random.Range(0, bulletPrefabs.Length)], shotPoint.transform.position, Quaternion.identity);
 						bulletGameObject.GetComponent<Bullet>().myWeapon = gameObject.GetComponent<Weapon>();
 						bulletGameObject.GetComponent<Bullet>().shotPoint = transform;
 						bulletGameObject.GetComponent<Bullet>().hitPoint = hitPoint;
@@ -112,7 +112,7 @@ public class Weapon : MonoBehaviour
 					{
 						hitPoint = hit.point;
 
-						GameObject bulletGameObject = Instantiate(bulletPrefabs[Random.Range(0, bulletPrefabs.Length)], shotPoint.transform.position, Quaternion.identity) as GameObject;
+						GameObject bulletGameObject = Instantiate(bulletPrefabs[Random.Range(0, bulletPrefabs.Length)], shotPoint.transform.position, Quaternion.identity);
 						bulletGameObject.GetComponent<Bullet>().myWeapon = gameObject.GetComponent<Weapon>();
 						bulletGameObject.GetComponent<Bullet>().shotPoint = transform;
 						bulletGameObject.GetComponent<Bullet>().hitPoint = hitPoint;
@@ -132,7 +132,7 @@ public class Weapon : MonoBehaviour
 					{
 						hitPoint = hit.point;
 
-						GameObject bulletGameObject = Instantiate(bulletPrefabs[Random.Range(0, bulletPrefabs.Length)], shotPoint.transform.position, Quaternion.identity) as GameObject;
+						GameObject bulletGameObject = Instantiate(bulletPrefabs[Random.Range(0, bulletPrefabs.Length)], shotPoint.transform.position, Quaternion.identity);
 						bulletGameObject.GetComponent<Bullet>().myWeapon = gameObject.GetComponent<Weapon>();
 						bulletGameObject.GetComponent<Bullet>().shotPoint = transform;
 						bulletGameObject.GetComponent<Bullet>().hitPoint = hitPoint;
