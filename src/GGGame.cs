@@ -33,8 +33,7 @@ public class GGGame : MonoBehaviour
     {
         Instance = this;
 
-        // -1 is SleepTimeout.NeverSleep, which keeps the screen awake during play.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     void Start()

@@ -75,6 +75,11 @@ public static class Screen
 	public static int sleepTimeout;
 }
 
+public static class SleepTimeout
+{
+	public const int NeverSleep = -1;
+}
+
 public static class Random
 {
 	static System.Random random = new System.Random();
